@@ -1,0 +1,12 @@
+/*
+ * Declares an empty public class with a parameterless constructor.
+ */
+namespace VerisignUi3
+{
+    public class EmptyStub
+    {
+        public EmptyStub()
+        {
+        }
+    }
+}

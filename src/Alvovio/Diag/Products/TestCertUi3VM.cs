@@ -115,9 +115,7 @@ namespace Alvovio.Diag.Products
         {
             get
             {
-                // "||" binds tighter than "?:", so the whole OR is the condition: IsVipChecked
-                // false with TestServer "" gives false.
-                bool isVipServerOrTestServerOk = IsVipChecked || !String.IsNullOrEmpty(TestServer) ? true : false;
+                bool isVipServerOrTestServerOk = IsVipChecked || !String.IsNullOrEmpty(TestServer);
                 // The password is read from the box on every evaluation, and the wrapper is
                 // disposed at the end of the using block. Example: server chosen, file picked,
                 // empty password gives false, so Test stays disabled.
